@@ -1295,8 +1295,7 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
     #endregion
 
     /// <summary>
-    /// Follows the same gates as OnPointerDown and fills the same popup, but it does not set
-    /// _priceGem, and its level values come from the GameSetting fields named in each case below.
+    /// Follows the same gates as OnPointerDown and fills the same popup.
     /// </summary>
     public void ClickItem()
     {
@@ -1313,6 +1312,7 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
         infoProduct4 = popupInfo.GetComponent<SetInfoProduct4>();
         // Throws in the same way as the tap path if txtPrice does not hold an integer.
         infoProduct4._price = int.Parse(txtPrice.text);
+        infoProduct4._priceGem = priceGem;
         infoProduct4.idProductItem = idProduct;
         infoProduct4.nameItem.text = _nameItem;
 
@@ -1321,11 +1321,11 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
             case Product_Type4.Pan_Burrito:
                 {
                     infoProduct4._typeName = _type4;
-                    txt1.text = GameSetting.Dish_Hotdog_Num.ToString();
-                    txt2.text = (GameSetting.Dish_Hotdog_Num + 1).ToString();
+                    txt1.text = GameSetting.Round_Pan_Num.ToString();
+                    txt2.text = (GameSetting.Round_Pan_Num + 1).ToString();
 
-                    ShowInfo(idProduct, GameSetting.Dish_Hotdog_Num, txt3);
-                    ShowInfo(idProduct, (GameSetting.Dish_Hotdog_Num + 1), txt4);
+                    ShowInfo(idProduct, GameSetting.Round_Pan_Num, txt3);
+                    ShowInfo(idProduct, (GameSetting.Round_Pan_Num + 1), txt4);
                     infoProduct4.setNew = int.Parse(txt4.text);
 
                     break;
@@ -1372,15 +1372,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
                     infoProduct4._typeName = _type4;
                     // A level of 0 writes "0" instead of querying Rank 0. Otherwise txt1 gets the
                     // current rank's column 2 value and txt2 the next rank's.
-                    if (GameSetting.BurgerUp > 0)
+                    if (GameSetting.R4_BurritoUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.BurgerUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_BurritoUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.BurgerUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_BurritoUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
 
                     break;
@@ -1391,15 +1391,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
 
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.HotdogUp > 0)
+                    if (GameSetting.R4_TacoUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.HotdogUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_TacoUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.HotdogUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_TacoUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
 
                     break;
@@ -1410,15 +1410,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
 
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.MeatUp > 0)
+                    if (GameSetting.R4_Meat2Up > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.MeatUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_Meat2Up, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.MeatUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_Meat2Up + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
                     break;
                 }
@@ -1429,15 +1429,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
 
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.SausageUp > 0)
+                    if (GameSetting.R4_Cheese2Up > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.SausageUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_Cheese2Up, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }		
-                    ShowInfo(idProduct, (GameSetting.SausageUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_Cheese2Up + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
                     break;
                 }
@@ -1446,15 +1446,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
 
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.TomatoUp > 0)
+                    if (GameSetting.R4_GuacaoleUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.TomatoUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_GuacaoleUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }			
-                    ShowInfo(idProduct, (GameSetting.TomatoUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_GuacaoleUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
                     break;
                 }
@@ -1465,15 +1465,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
                 {
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.ChetkupUp > 0)
+                    if (GameSetting.R4_ChilliUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.ChetkupUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_ChilliUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.ChetkupUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_ChilliUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
 
                     break;
@@ -1482,10 +1482,10 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
             case Product_Type4.Coke:
                 {
                     infoProduct4._typeName = _type4;
-                    txt1.text = GameSetting.R4_CokeUp.ToString();
-                    txt2.text = (GameSetting.R4_CokeUp + 1).ToString();
-                    ShowInfo(idProduct, GameSetting.R4_CokeUp, txt3);
-                    ShowInfo(idProduct, (GameSetting.R4_CokeUp + 1), txt4);
+                    txt1.text = GameSetting.CokeUp.ToString();
+                    txt2.text = (GameSetting.CokeUp + 1).ToString();
+                    ShowInfo(idProduct, GameSetting.CokeUp, txt3);
+                    ShowInfo(idProduct, (GameSetting.CokeUp + 1), txt4);
                     infoProduct4.setNew = int.Parse(txt4.text);
 
                     break;
@@ -1494,15 +1494,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
                 {
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.SodaUp > 0)
+                    if (GameSetting.R4_Soda2Up > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.SodaUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_Soda2Up, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.SodaUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_Soda2Up + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
                     break;
                 }
@@ -1510,45 +1510,45 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
                 {
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.CheeseUp > 0)
+                    if (GameSetting.R4_YorgurtUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.CheeseUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_YorgurtUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.CheeseUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_YorgurtUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
                     break;
                 }
             case Product_Type4.Salad:
                 {
                     infoProduct4._typeName = _type4;
-                    if (GameSetting.LettuceUp > 0)
+                    if (GameSetting.R4_SaladUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.LettuceUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_SaladUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.LettuceUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_SaladUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
                     break;
                 }
             case Product_Type4.MachineNacho:
                 {
                     infoProduct4._typeName = _type4;
-                    if (GameSetting.MachineUp > 0)
+                    if (GameSetting.R4_MachineNachoUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.MachineUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_MachineNachoUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.MachineUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_MachineNachoUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
 
                     break;
@@ -1558,15 +1558,15 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
                 {
                     infoProduct4._typeName = _type4;
 
-                    if (GameSetting.FriedUp > 0)
+                    if (GameSetting.R4_NachoUp > 0)
                     {
-                        ShowInfo(idProduct, GameSetting.FriedUp, txt1);
+                        ShowInfo(idProduct, GameSetting.R4_NachoUp, txt1);
                     }
                     else
                     {
                         txt1.text = "0";
                     }
-                    ShowInfo(idProduct, (GameSetting.FriedUp + 1), txt2);
+                    ShowInfo(idProduct, (GameSetting.R4_NachoUp + 1), txt2);
                     infoProduct4.setNew = int.Parse(txt2.text);
 
 

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The map's top bar.
+/// </summary>
+public class TopBarMap : MonoBehaviour
+{
+    public static TopBarMap instance;
+    public Text txtHeart;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    public void updateHeart()
+    {
+        txtHeart.text = PlayerPrefs.GetInt("Heart").ToString();
+    }
+}
