@@ -95,16 +95,16 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
     {
         try
         {
-            // Outside the Windows editor the file is kept under dataPath; in the editor it is kept
-            // under persistentDataPath.
+            // Outside the Windows editor the file is kept under persistentDataPath, since dataPath
+            // is the package itself; in the editor it is kept under dataPath.
             if (Application.platform != RuntimePlatform.WindowsEditor)
             {
-                path = Application.dataPath + "/" + GameConstan.dataName;
+                path = Application.persistentDataPath + "/" + GameConstan.dataName;
 
             }
             else
             {
-                path = Application.persistentDataPath + "/" + GameConstan.dataName;
+                path = Application.dataPath + "/" + GameConstan.dataName;
             }
 
             if (!File.Exists(path))
@@ -432,9 +432,7 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
 
                     for (int i = 0; i < 3; i++)
                     {
-                        // Unlike the other foods, Taco uses <=, so every level up to the current
-                        // one stays visible.
-                        if (i <= (GameSetting.R4_TacoUp - 1))
+                        if (i == (GameSetting.R4_TacoUp - 1))
                         {
                             TacoLv[i].SetActive(true);
                         }

@@ -1,0 +1,154 @@
+using System.IO;
+using Mono.Data.Sqlite;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class UpgradeTileTests : Play
+{
+    readonly SetInfoProduct4 popup = Scenes.Popup();
+
+    DragProductUpgrade4 Tile(Product_Type4 type, int idProduct, string levels, string levelKey, int level)
+    {
+        PlayerPrefs.SetInt(levelKey, level);
+        var tile = Scenes.Tile(type, idProduct, levels, popup);
+        tile.gameObject.SetActive(true);
+        return tile;
+    }
+
+    static bool[] Pictures(DragProductUpgrade4 tile)
+    {
+        var shown = new bool[5];
+        for (int i = 0; i < 5; i++) shown[i] = tile.transform.GetChild(i).gameObject.activeSelf;
+        return shown;
+    }
+
+    static string Price(GameObject panel, int label) => panel.transform.GetChild(label).GetComponent<Text>().text;
+
+    static bool Locked(DragProductUpgrade4 tile) => tile.transform.GetChild(6).gameObject.activeSelf;
+
+    [Fact]
+    public void TileShowsItsLevelTheNextRanksPricesAndTheLock()
+    {
+        GameSetting.Num_Levels = 1;
+        var tile = Tile(Product_Type4.Burrito, 5, "BurritoLv", "R4_BurritoUp", 1);
+
+        Assert.Equal(new[] { true, false, false, false, false }, Pictures(tile));
+        Assert.True(tile.objPriceAll.activeSelf);
+        Assert.False(tile.objPrice.activeSelf);
+        Assert.Equal("300", Price(tile.objPriceAll, 0));
+        Assert.Equal("5", Price(tile.objPriceAll, 1));
+        Assert.True(Locked(tile));
+        Assert.Equal("Disabled", tile.objPriceAll.GetComponent<Image>().sprite.name);
+
+        GameSetting.Num_Levels = 2;
+        tile.updateState();
+        Assert.False(Locked(tile));
+        Assert.Equal("Enabled", tile.objPrice.GetComponent<Image>().sprite.name);
+    }
+
+    [Fact]
+    public void PansShowEachOwnedPanAndACoinOnlyPrice()
+    {
+        GameSetting.Num_Levels = 2;
+        var tile = Tile(Product_Type4.Pan_Taco, 2, "Pan_TacoLv", "R4_Pan2Up", 1);
+
+        Assert.Equal(new[] { true, false, false, false, false }, Pictures(tile));
+        Assert.True(tile.objPrice.activeSelf);
+        Assert.False(tile.objPriceAll.activeSelf);
+        Assert.Equal("150", Price(tile.objPrice, 0));
+        Assert.False(Locked(tile));
+
+        PlayerPrefs.SetInt("R4_Pan2Up", 2);
+        tile.updateState();
+        Assert.Equal(new[] { true, true, false, false, false }, Pictures(tile));
+    }
+
+    [Fact]
+    public void TacoShowsOnlyItsCurrentLevel()
+    {
+        var tile = Tile(Product_Type4.Taco, 6, "TacoLv", "R4_TacoUp", 2);
+
+        Assert.Equal(new[] { false, true, false, false, false }, Pictures(tile));
+    }
+
+    [Fact]
+    public void TopLevelHidesBothPrices()
+    {
+        var tile = Tile(Product_Type4.Burrito, 5, "BurritoLv", "R4_BurritoUp", 3);
+
+        Assert.Equal(new[] { false, false, true, false, true }, Pictures(tile));
+        Assert.False(tile.objPrice.activeSelf);
+        Assert.False(tile.objPriceAll.activeSelf);
+    }
+
+    [Fact]
+    public void TapAndClickFillThePopupAlike()
+    {
+        GameSetting.Num_Levels = 3;
+        GameSetting.Dish_Hotdog_Num = 1;
+        var tile = Tile(Product_Type4.Pan_Burrito, 1, "Pan_BurritoLv", "R4_Pan1Up", 2);
+
+        tile.OnPointerDown(null);
+        Assert.True(popup.gameObject.activeSelf);
+        var tapped = (popup._price, popup._priceGem, popup.idProductItem, popup.setNew, popup.nameItem.text, popup._typeName);
+        Assert.Equal((400, 0, 1, 30, "Burrito Pan", Product_Type4.Pan_Burrito), tapped);
+
+        popup._priceGem = popup.setNew = -1;
+        tile.ClickItem();
+        Assert.Equal(tapped, (popup._price, popup._priceGem, popup.idProductItem, popup.setNew, popup.nameItem.text, popup._typeName));
+    }
+
+    [Fact]
+    public void LockedOrBusyTileOpensNothing()
+    {
+        GameSetting.Num_Levels = 1;
+        var locked = Tile(Product_Type4.Burrito, 5, "BurritoLv", "R4_BurritoUp", 1);
+        locked.OnPointerDown(null);
+        locked.ClickItem();
+        Assert.False(popup.gameObject.activeSelf);
+
+        GameSetting.Num_Levels = 5;
+        locked.updateState();
+        locked.transform.GetChild(5).gameObject.SetActive(true);
+        locked.OnPointerDown(null);
+        Assert.False(popup.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FirstRunCopiesTheDatabaseOutOfThePackage()
+    {
+        var copy = Path.Combine(Application.persistentDataPath, GameConstan.dataName);
+        File.Delete(copy);
+
+        var tile = Tile(Product_Type4.Burrito, 5, "BurritoLv", "R4_BurritoUp", 1);
+
+        Assert.True(File.Exists(copy));
+        Assert.Equal("300", Price(tile.objPriceAll, 0));
+    }
+
+    [Fact]
+    public void StoredDatabasePathWinsWhileItsFileExists()
+    {
+        var tile = Tile(Product_Type4.Burrito, 5, "BurritoLv", "R4_BurritoUp", 1);
+        var stored = Path.Combine(Path.GetTempPath(), "stored-" + GameConstan.dataName);
+        File.Copy(Path.Combine(Application.persistentDataPath, GameConstan.dataName), stored, true);
+        using (var db = new SqliteConnection("URI=file:" + stored))
+        {
+            db.Open();
+            var update = new SqliteCommand("update UpgradeRestaurant4 set Price=@price where IdProduct=@id and Rank=@rank", db);
+            update.Parameters.AddWithValue("@price", 999);
+            update.Parameters.AddWithValue("@id", 5);
+            update.Parameters.AddWithValue("@rank", 2);
+            update.ExecuteNonQuery();
+        }
+        PlayerPrefs.SetString("PATH_DATABASE", stored);
+
+        tile.updateState();
+        Assert.Equal("999", Price(tile.objPriceAll, 0));
+
+        File.Delete(stored);
+        tile.updateState();
+        Assert.Equal("300", Price(tile.objPriceAll, 0));
+    }
+}
