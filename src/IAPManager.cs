@@ -47,7 +47,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         arrayPriceText[2].text = GameSetting.localPriceArray[5];
         arrayPriceText[3].text = GameSetting.localPriceArray[6];
         arrayPriceText[4].text = GameSetting.localPriceArray[7];
-        arrayPriceText[5].text = GameSetting.localPriceArray[7];
+        arrayPriceText[5].text = GameSetting.localPriceArray[8];
     }
 
     void OnEnable()

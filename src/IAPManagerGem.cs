@@ -37,7 +37,7 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 		this.arrayPriceText [2].text = GameSetting.localPriceArray [2];
 		this.arrayPriceText [3].text = GameSetting.localPriceArray [6];
 		this.arrayPriceText [4].text = GameSetting.localPriceArray [7];
-		this.arrayPriceText [5].text = GameSetting.localPriceArray [7];
+		this.arrayPriceText [5].text = GameSetting.localPriceArray [8];
 	}
 
 	private void OnEnable ()

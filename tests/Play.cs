@@ -7,13 +7,14 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts each test on a new game: empty PlayerPrefs, the internet on, the store's catalogue and
-/// the objects that every screen calls.
+/// Starts each test on a new game, once the frames that an earlier test left are run: empty
+/// PlayerPrefs, the internet on, the store's catalogue and the objects that every screen calls.
 /// </summary>
 public abstract class Play
 {
     protected Play()
     {
+        Frames(2);
         PlayerPrefs.DeleteAll();
         Application.airplaneMode = false;
         for (GameObject popup; (popup = GameObject.Find("PopupNoInternet")) != null;) UnityEngine.Object.Destroy(popup);
