@@ -11,12 +11,12 @@ using UnityEngine.UI;
 public static class Scenes
 {
     /// <summary>Sets a serialized field, as the engine does when it loads a scene.</summary>
-    public static void Fill(object component, string field, object value)
+    static void Fill(object component, string field, object value)
     {
         component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
     }
 
-    public static GameObject Child(GameObject parent, string name)
+    static GameObject Child(GameObject parent, string name)
     {
         var child = new GameObject(name);
         child.transform.parent = parent.transform;

@@ -28,8 +28,7 @@ namespace UnityEngine
             if (o is GameObject go)
             {
                 go.components.ForEach(c => c.destroyed = true);
-                go.transform.children.ToList().ForEach(t => Destroy(t.gameObject));
-                go.transform.parent = null;
+                go.transform.children.ForEach(t => Destroy(t.gameObject));
             }
         }
 
@@ -93,11 +92,9 @@ namespace UnityEngine
             get => _parent;
             set
             {
-                bool wasActive = gameObject.activeInHierarchy;
                 _parent?.children.Remove(this);
                 _parent = value;
                 _parent?.children.Add(this);
-                if (!wasActive && gameObject.activeInHierarchy) Engine.Wake(gameObject);
             }
         }
 
@@ -115,7 +112,7 @@ namespace UnityEngine
     {
         static List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         static List<(int frame, Action action)> callbacks = new List<(int, Action)>();
-        public static int frameCount { get; private set; }
+        static int frameCount;
 
         /// <summary>Runs one frame: pending Starts first, then the callbacks that are due.</summary>
         public static void RunFrame()
@@ -227,8 +224,9 @@ namespace UnityEngine
     public class AudioSource : Component
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+
+        // There is no audio device here.
+        public void Play() { }
     }
 
     public class SerializeField : Attribute { }
