@@ -126,7 +126,7 @@ namespace UnityEngine
                 Call(mb, "Start");
             }
             var due = callbacks.Where(c => c.frame <= frameCount).ToList();
-            callbacks.RemoveAll(due.Contains);
+            callbacks.RemoveAll(c => c.frame <= frameCount);
             due.ForEach(c => c.action());
         }
 
