@@ -996,6 +996,8 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
             _nameItem = _reader.GetString(5);
 			priceGem = _reader.GetInt32(6);
         }
+        _reader.Close();
+        _cmd.Dispose();
         _conn.Close();
     }
 
@@ -1538,16 +1540,11 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
             case Product_Type4.MachineNacho:
                 {
                     infoProduct4._typeName = _type4;
-                    if (GameSetting.R4_MachineNachoUp > 0)
-                    {
-                        ShowInfo(idProduct, GameSetting.R4_MachineNachoUp, txt1);
-                    }
-                    else
-                    {
-                        txt1.text = "0";
-                    }
-                    ShowInfo(idProduct, (GameSetting.R4_MachineNachoUp + 1), txt2);
-                    infoProduct4.setNew = int.Parse(txt2.text);
+                    txt1.text = GameSetting.R4_MachineNachoUp.ToString();
+                    txt2.text = (GameSetting.R4_MachineNachoUp + 1).ToString();
+                    ShowInfo(idProduct, GameSetting.R4_MachineNachoUp, txt3);
+                    ShowInfo(idProduct, (GameSetting.R4_MachineNachoUp + 1), txt4);
+                    infoProduct4.setNew = int.Parse(txt4.text);
 
                     break;
                 }
@@ -1594,6 +1591,8 @@ public class DragProductUpgrade4 : MonoBehaviour, IPointerDownHandler
 			txt.text = _reader.GetInt32(2).ToString();
 
         }
+        _reader.Close();
+        _cmd.Dispose();
         _conn.Close();
     }
 }

@@ -128,7 +128,7 @@ public class IAPManagerStarterPack : MonoBehaviour, IStoreListener
 					product.transactionID,
 					product.receipt
 				}));
-				if (this.startPackPrice) {
+				if (this.startPackPrice && product.definition.id == "com.renvevan.cookingrestaurantgames.beststarterpack") {
 					this.startPackPrice.text = product.metadata.isoCurrencyCode + " " + product.metadata.localizedPrice.ToString ();
 				}
 			}

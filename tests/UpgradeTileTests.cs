@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.UI;
@@ -82,21 +83,27 @@ public class UpgradeTileTests : Play
         Assert.False(tile.objPriceAll.activeSelf);
     }
 
-    [Fact]
-    public void TapAndClickFillThePopupAlike()
+    [Theory]
+    [InlineData(Product_Type4.Pan_Burrito, 1, "Pan_BurritoLv", "R4_Pan1Up", 400, 30, "Burrito Pan")]
+    [InlineData(Product_Type4.Burrito, 5, "BurritoLv", "R4_BurritoUp", 1200, 90, "Burrito")]
+    [InlineData(Product_Type4.Coke, 11, "CokeLv", "R4_CokeUp", 2400, 180, "Coke")]
+    [InlineData(Product_Type4.MachineNacho, 15, "MachineNachoLv", "R4_MachineNachoUp", 3200, 240, "Nacho Machine")]
+    public void TapAndClickFillThePopupAlike(Product_Type4 type, int idProduct, string levels, string levelKey, int price, int next, string name)
     {
-        GameSetting.Num_Levels = 3;
-        GameSetting.Dish_Hotdog_Num = 1;
-        var tile = Tile(Product_Type4.Pan_Burrito, 1, "Pan_BurritoLv", "R4_Pan1Up", 2);
+        // Every other item's level is 0, so a click that reads another item's level shows other values.
+        foreach (var field in typeof(GameSetting).GetFields().Where(field => field.FieldType == typeof(int))) field.SetValue(null, 0);
+        GameSetting.Num_Levels = 17;
+        var tile = Tile(type, idProduct, levels, levelKey, 2);
+        string Labels() => string.Join(" ", new[] { 1, 2, 3, 4 }.Select(i => popup.transform.GetChild(i).GetComponent<Text>().text));
 
         tile.OnPointerDown(null);
         Assert.True(popup.gameObject.activeSelf);
-        var tapped = (popup._price, popup._priceGem, popup.idProductItem, popup.setNew, popup.nameItem.text, popup._typeName);
-        Assert.Equal((400, 0, 1, 30, "Burrito Pan", Product_Type4.Pan_Burrito), tapped);
+        var tapped = (popup._price, popup._priceGem, popup.idProductItem, popup.setNew, popup.nameItem.text, popup._typeName, Labels());
+        Assert.Equal((price, 0, idProduct, next, name, type, tapped.Item7), tapped);
 
         popup._priceGem = popup.setNew = -1;
         tile.ClickItem();
-        Assert.Equal(tapped, (popup._price, popup._priceGem, popup.idProductItem, popup.setNew, popup.nameItem.text, popup._typeName));
+        Assert.Equal(tapped, (popup._price, popup._priceGem, popup.idProductItem, popup.setNew, popup.nameItem.text, popup._typeName, Labels()));
     }
 
     [Fact]
