@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using UnityEngine.UI;
 
 public class IAPManagerGem : MonoBehaviour, IStoreListener
@@ -51,7 +50,7 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 		if (this.IsInitialized ()) {
 			return;
 		}
-		ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance (StandardPurchasingModule.Instance (), new IPurchasingModule[0]);
+		ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance (StandardPurchasingModule.Instance ());
 		configurationBuilder.AddProduct ("com.renvevan.cookingrestaurantgames.5gems", ProductType.Consumable);
 		configurationBuilder.AddProduct ("com.renvevan.cookingrestaurantgames.45gems", ProductType.Consumable);
 		configurationBuilder.AddProduct ("com.renvevan.cookingrestaurantgames.100gems", ProductType.Consumable);
@@ -62,11 +61,11 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 		configurationBuilder.AddProduct (IAPManagerGem.kProductIDSubscription, ProductType.Subscription, new IDs {
 			{
 				IAPManagerGem.kProductNameAppleSubscription,
-				"AppleAppStore"
+				AppleAppStore.Name
 			},
 			{
 				IAPManagerGem.kProductNameGooglePlaySubscription,
-				"GooglePlay"
+				GooglePlay.Name
 			}
 		});
 		UnityPurchasing.Initialize (this, configurationBuilder);
@@ -81,8 +80,7 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
 	{
 		SoundManager.instance.SoundButtonClick ();
 		Debug.Log ("Name of button:::" + EventSystem.current.currentSelectedGameObject.name);
-		string name2 = EventSystem.current.currentSelectedGameObject.name;
-		switch (name2) {
+		switch (EventSystem.current.currentSelectedGameObject.name) {
 		case "5Gems":
 			this.BuyProductID ("com.renvevan.cookingrestaurantgames.5gems");
 			break;

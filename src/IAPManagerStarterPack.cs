@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using UnityEngine.UI;
 
 public class IAPManagerStarterPack : MonoBehaviour, IStoreListener
@@ -39,16 +38,16 @@ public class IAPManagerStarterPack : MonoBehaviour, IStoreListener
 		if (this.IsInitialized ()) {
 			return;
 		}
-		ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance (StandardPurchasingModule.Instance (), new IPurchasingModule[0]);
+		ConfigurationBuilder configurationBuilder = ConfigurationBuilder.Instance (StandardPurchasingModule.Instance ());
 		configurationBuilder.AddProduct ("com.renvevan.cookingrestaurantgames.beststarterpack", ProductType.NonConsumable);
 		configurationBuilder.AddProduct (IAPManagerStarterPack.kProductIDSubscription, ProductType.Subscription, new IDs {
 			{
 				IAPManagerStarterPack.kProductNameAppleSubscription,
-				"AppleAppStore"
+				AppleAppStore.Name
 			},
 			{
 				IAPManagerStarterPack.kProductNameGooglePlaySubscription,
-				"GooglePlay"
+				GooglePlay.Name
 			}
 		});
 		UnityPurchasing.Initialize (this, configurationBuilder);

@@ -101,7 +101,7 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
+        public static ConfigurationBuilder Instance(IPurchasingModule first) => new ConfigurationBuilder();
 
         public ConfigurationBuilder AddProduct(string id, ProductType type) => AddProduct(id, type, new IDs());
 
